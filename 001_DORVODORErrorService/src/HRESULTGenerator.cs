@@ -40,7 +40,7 @@ namespace DORVODOR.ErrorService
             // OR-ing the code into 0x80040000 sets the severity and facility bits, and subtracting
             // 2^32 turns the unsigned value into its negative 32-bit form. For example, 512
             // (0x200) gives 0x80040200, which is 2147746304, minus 4294967296, which is
-            // -2147221248.
+            // -2147220992.
             return (FACILITY_SEVERITY | returnCode) - (0xFFFFFFFFL + 1);
         }
 

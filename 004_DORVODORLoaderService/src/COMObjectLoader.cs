@@ -9,7 +9,7 @@ namespace DORVODOR.LoaderService
         {
             // Returns null for an unregistered ProgID, so the check below raises the project error
             // instead of letting CreateInstance fail.
-            Type t = Type.GetTypeFromProgID(progid);
+            Type t = ProgIDRegistry.GetTypeFromProgID(progid);
 
             if (t == null)
                 throw new DORVODORDispatchFactoryProgIDNotValidError(string.Format("The provided PROGID {0} appears to be invalid", progid));

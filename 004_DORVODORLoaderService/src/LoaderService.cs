@@ -3,6 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 
+using DORVODOR.ConfigService;
 using DORVODOR.CoreLib;
 using DORVODOR.NetExceptions;
 
