@@ -2,6 +2,7 @@ using System;
 using DORVODOR.Remoting;
 using DORVODOR.Configuration;
 using DORVODOR.NetExceptions;
+using DORVODOR.ConfigService;
 
 namespace DORVODOR.HostFramework
 {

@@ -5,6 +5,7 @@ using DORVODOR.CoreLib;
 using DORVODOR.CompressedStorage;
 using DORVODOR.Configuration;
 using Utility;
+using DORVODOR.ResultsService;
 
 namespace DORVODOR.HostFramework
 {

@@ -11,9 +11,9 @@ namespace DORVODOR.HostFramework
    // Stress-specific
    using DORVODOR.Remoting;
    using DORVODOR.CoreLib;
-   using DORVODOR.IResultStream;
 
    using Utility;
+   using DORVODOR.ConfigService;
 
    /// <summary>
    /// An experiment that hosts a stress test.

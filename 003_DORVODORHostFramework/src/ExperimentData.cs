@@ -2,6 +2,7 @@ namespace DORVODOR.HostFramework
 {
    using System;
    using System.Windows.Forms;
+   using DORVODOR.ConfigService;
 
    /// <summary>
    /// This class contains the data associated with an Experiment

@@ -11,6 +11,7 @@ namespace DORVODOR.HostFramework
    using DORVODOR.TestVerification;
    using DORVODOR.CoreLib;
    using Utility;
+   using DORVODOR.ConfigService;
 
    /// <summary>
    /// Contains methods for loading an Experiment from a StressPackage, or from
@@ -44,7 +45,7 @@ namespace DORVODOR.HostFramework
       public static ExperimentData PreviewStressPackage(string StressPackagePath)
       {
          Guid g = Guid.NewGuid();
-         string tempDir = Path.Combine(Environment.ExpandEnvironmentVariables("%temp%"), g.ToString());
+         string tempDir = Path.Combine(Path.GetTempPath(), g.ToString());
          DORVODOR.CompressedStorage.Packager.ExtractFiles(StressPackagePath, tempDir);
 
          string stressConfigPath = ExperimentLoader.GetStressConfigFilePath(tempDir);

@@ -6,7 +6,6 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Windows.Forms;
 
-using Configuration;
 using DORVODOR.ConfigService;
 using DORVODOR.CoreLib;
 using DORVODOR.CoreData;
@@ -14,7 +13,7 @@ using DORVODOR.NetExceptions;
 using DORVODOR.ResultsService;
 using DORVODOR.Remoting;
 using DORVODOR.TestVerification;
-using ULogViewer;
+using Utility;
 
 namespace DORVODOR.HostFramework
 {

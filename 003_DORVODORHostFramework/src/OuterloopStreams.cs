@@ -13,6 +13,7 @@ using DORVODOR.CompressedStorage;
 using DORVODOR;
 
 using Utility;
+using DORVODOR.ConfigService;
 
 
 namespace DORVODOR.HostFramework

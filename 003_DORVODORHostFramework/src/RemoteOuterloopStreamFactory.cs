@@ -1,172 +1,174 @@
-using System;
-using System.Collections.Generic;
-using System.Windows.Forms;
-
-using DORVODOR.Configuration;
-using DORVODOR.Remoting;
-using DORVODOR.ResultsService;
-using DORVODOR.NetExceptions;
-using DORVODOR.CoreLib;
-using DORVODOR.CompressedStorage;
-
-using DORVODOR;
-
-using Utility;
-
-
 namespace DORVODOR.HostFramework
 {
-	/// <summary>
-	/// Per-experiment factory whose streams all share one lazily created result writer and
-	/// committer.
-	/// </summary>
-	class RemoteOuterloopStreamFactory : IRemotableFactory
-	{
-		#region Private Members
+   using DORVODOR.Remoting;
+   using System.Collections.Generic;
+   using DORVODOR.ResultsService;
+   using System;
+   using System.Windows.Forms;
+   using System.Linq;
+   using DORVODOR.ConfigService;
+   /// <summary>
+   /// Serves RemoteOuterloopStreams, instantiated through remoting.
+   /// </summary>
+   public class RemoteOuterloopStreamFactory:IRemotableFactory, System.IDisposable
+   {
+      private List<ResultWriter> _resultsWriters = new List<ResultWriter>();
+      private List<RemoteOuterloopStream> _outerloopStreams = new List<RemoteOuterloopStream>();
+      private CommitterFactory _committerFactory;
+      private IMarginer _marginer;
+      private IResultsService _resultsService;
+      private Dictionary<string, string> _columns;
+      private Dictionary<string, string> _metadata;
+      private int _current_index = 0;
+      private IConfig _configAttachment;
 
-		private ResultWriter _resultWriter;
-		private List<string> _metadataKeys;
-		private List<string> _metadataValues;
-		private Dictionary<int, object> _activeStreams;
-		private CommitterFactory _committerFactory;
-		private Dictionary<string, string> _rawMetadata;
-		private IConfig _stressConfig;
+      public RemoteOuterloopStreamFactory(CommitterFactory cf, IMarginer marginer, IConfig configToAttach)
+      {
+         _committerFactory = cf;
+         _marginer = marginer;
+         _configAttachment = configToAttach;
 
-		IMarginer _marginer;
+         ExtractColumnNames();
+         ExtractMetadata();
+      }
 
-		#endregion Private Members
+      /// <summary>
+      /// Hands out streams in creation order; once every cached stream has been served since the
+      /// last Reset, a new one is made, so after Reset the same streams are reused by index.
+      /// </summary>
+      public Remotable CreateObject(object[] args)
+      {
+         RemoteOuterloopStream r;
+         // MakeStream reads _current_index for the committer name, so the increment must stay
+         // after this call.
+         if (_outerloopStreams.Count == _current_index)
+            r = MakeStream();
+         else
+            r = _outerloopStreams[_current_index];
 
-		#region Constructors
-		public RemoteOuterloopStreamFactory(CommitterFactory committerFactory, IMarginer marginer, IConfig stressConfig)
-		{
-			_committerFactory = committerFactory;
-			_marginer = marginer;
-			_activeStreams = new Dictionary<int, object>();
-			_rawMetadata = new Dictionary<string, string>();
-			_stressConfig = stressConfig;
-		}
-		#endregion Constructors
+         _current_index++;
+         return r;
+      }
 
-		#region IRemotableFactory Members
+      public void Reset()
+      {
+         _current_index = 0;
+      }
 
-        public DORVODOR.Remoting.Remotable CreateObject(object[] args)
-		{
-			/* Lock, so we don't have to deal with concurrency */
-			lock (this)
-			{
-				// The first request creates the writer, so the committer's timestamp is the time
-				// of that first stream.
-				if (_resultWriter == null)
-				{
-					InitValues();
-				}
-				RemoteOuterloopStream st = new RemoteOuterloopStream(_resultWriter);
-				// args[0] must be an int key and args[1] the remote stream; a repeated key
-				// replaces the earlier stream.
-				_activeStreams[(int)args[0]] = args[1];
-				return st;
-			}
-		}
+      /// <summary>
+      /// Refreshes column values from the marginer and pushes them to every writer made so far, not
+      /// only to the streams served since Reset.
+      /// </summary>
+      public void UpdateColumns()
+      {
+         ExtractColumnValues();
+         foreach (ResultWriter rw in _resultsWriters)
+            ApplyColumnValues(rw);
+      }
 
-		#endregion
+      private void ApplyColumnValues(ResultWriter rw)
+      {
+         // Empty column names are written here too, although ExtractColumnNames and
+         // ExtractColumnValues skip them.
+         foreach (string i in _marginer.GetColumns().Cast<string>())
+            rw.SetColumnValue(i, _marginer.GetValue(i));
+      }
 
-		#region Helper functions
+      public void FinalizeStreams()
+      {
+         foreach (ResultWriter rw in _resultsWriters)
+            rw.Commit();
+      }
 
-		private void InitValues()
-		{
-			ICommitter committer = _committerFactory.MakeCommitter(DateTimeString());
-			_resultWriter = new ResultWriter(committer);
-			InitColumns();
-			InitMetadata();
-		}
+      /// <summary>
+      /// The committer is named after the stream's index, so the first stream gets "0", the second
+      /// "1", and so on.
+      /// </summary>
+      private RemoteOuterloopStream MakeStream()
+      {
+         ResultWriter rw = MakeResultsWriter();
+         rw.AttachConfig("stress", _configAttachment);
 
-		private void InitColumns()
-		{
-            foreach (string columnname in _marginer.GetColumns())
-            {
-                _resultWriter.AddColumn(columnname);
-            }
-        }
+         ICommitter committer = _committerFactory.MakeCommitter(_current_index.ToString());
+         rw.AddCommitter(committer);
 
-        private void InitMetadata()
-		{
-            foreach (string metadataKey in _marginer.GetMetadataKeys())
-            {
-                SetMetadata(metadataKey, _marginer.GetValue(metadataKey));
-            }
+         RemoteOuterloopStream stream = new RemoteOuterloopStream(rw);
+         AddColumns(stream);
+         // Applies the current marginer values so a stream made after UpdateColumns starts with
+         // the same column values as the existing ones.
+         ApplyColumnValues(rw);
 
-			// The "guid" and "datetime" keys set here are the same ones the streams ignore, so
-			// these values stay in place.
-			SetMetadata("guid", Guid.NewGuid().ToString());
-			SetMetadata("datetime", DateTimeString());
-			SetMetadata("host_type", "single");
-			_DoMetadataKeys();
-		}
+         _outerloopStreams.Add(stream);
+         return stream;
+      }
 
-        public void SetMetadata(string key, string value)
-		{
-			_rawMetadata[key] = value;
-			_resultWriter.SetMetadata(key, value);
-		}
+      /// <summary>
+      /// The results service is fetched once, on first use, and reused for all later writers.
+      /// </summary>
+      private ResultWriter MakeResultsWriter()
+      {
+         if (_resultsService == null)
+         {
+            ServiceFactory sFactory = new ServiceFactoryClass();
+            _resultsService = (IResultsService)sFactory.GetService("results");
+         }
+         ResultWriter rw = (ResultWriter)_resultsService.MakeWriter();
+         _resultsWriters.Add(rw);
+         return rw;
+      }
 
-		private string DateTimeString()
-		{
-			// For example, 2:05:09 PM on 3 Jan 2024 gives "20240103_140509".
-			return DateTime.Now.ToString("yyyyMMdd_HHmmss");
-		}
-		#endregion
+      private void AddColumns(RemoteOuterloopStream stream)
+      {
+         stream.WriteMetadata(_metadata, new List<string>(_columns.Keys));
+      }
 
-		public void UpdateColumns()
-		{
-			// Creates the columns which don't map onto a single experiment's metadata.
-			lock (this)
-			{
-				_resultWriter.Push();
-				_DoMetadataKeys();
-			}
-		}
+      private void ExtractMetadata()
+      {
+         _metadata = new Dictionary<string, string>();
+         foreach (string i in _marginer.GetMetadataKeys().Cast<string>() )
+         {
+            _metadata[i] = _marginer.GetValue(i);
+         }
+      }
 
-		#region OuterloopResultStreams Members
+      /// <summary>
+      /// Column names are captured once, in the constructor, each starting with an empty value;
+      /// empty names are skipped.
+      /// </summary>
+      private void ExtractColumnNames()
+      {
+         _columns = new Dictionary<string, string>();
+         foreach (string i in _marginer.GetColumns().Cast<string>())
+         {
+            if (i != string.Empty)
+            _columns[i] = string.Empty;
+         }
+      }
 
-		private void _DoMetadataKeys()
-		{
-			foreach (string key in _rawMetadata.Keys)
-			{
-				// Every metadata key also becomes a column if it is not already one.
-				_metadataKeys = new List<string>();
-				if (!_resultWriter.Columns().ContainsString(key))
-				{
-					_resultWriter.AddColumn(key);
-				}
+      private void ExtractColumnValues()
+      {
+         foreach (string i in _marginer.GetColumns().Cast<string>())
+         {
+            if (i != string.Empty)
+            _columns[i] = _marginer.GetValue(i);
+         }
+      }
 
-				if (_metadataKeys.Contains("MarginParameters") && !(key.Substring(0, 5) == "meta:"))
-				{
-					if (_metadataKeys.Contains(key))
-						continue;
-					else
-						_metadataKeys.Add(key);
-				}
-				else
-				{
-					continue;
-				}
-			}
-		}
-
-		#endregion
-		public void FinalizeStreams()
-		{
-			lock (this)
-			{
-				// The pending row is pushed before the collected metadata is written back to every
-				// active stream.
-				_resultWriter.Push();
-				foreach (IResultStream risr in _activeStreams.Values)
-				{
-					risr.WriteMetadata(_rawMetadata, new List<string>());
-				}
-			}
-		}
-	}
-
+      /// <summary>
+      /// Only drops references; writers are not committed here, so FinalizeStreams must run first.
+      /// Any later call on this factory will fail on the nulled fields.
+      /// </summary>
+      public void Dispose()
+      {
+         _columns = null;
+         _committerFactory = null;
+         _configAttachment = null;
+         _current_index = 0;
+         _marginer = null;
+         _metadata = null;
+         _outerloopStreams = null;
+         _resultsService = null;
+         _resultsWriters = null;
+      }
+   }
 }

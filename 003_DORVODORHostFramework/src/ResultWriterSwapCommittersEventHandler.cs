@@ -5,6 +5,7 @@ namespace DORVODOR.HostFramework
    using System.Linq;
    using DORVODOR.ResultsService;
    using System.Collections.Generic;
+   using DORVODOR.CoreLib;
 
 
    public class ResultWriterSwapCommittersEventHandler:IEventHandler

@@ -50,4 +50,38 @@ namespace DORVODOR.HostFramework
         {
         }
     }
+
+    /// <summary>
+    /// Thrown when an experiment is created under a name that a folder of the test plan already
+    /// has.
+    /// </summary>
+    public class HAFExperimentLoaderExperimentExistsException : HostFrameworkException
+    {
+        public HAFExperimentLoaderExperimentExistsException(string message)
+            : base(message)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Thrown when a stress package's beta availability period has ended.
+    /// </summary>
+    public class HAFBetaExpirationException : HostFrameworkException
+    {
+        public HAFBetaExpirationException(string message)
+            : base(message)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Thrown when a stress program's signature check fails.
+    /// </summary>
+    public class HAFTestUnsignedException : HostFrameworkException
+    {
+        public HAFTestUnsignedException(string message)
+            : base(message)
+        {
+        }
+    }
 }

@@ -3,6 +3,7 @@ namespace DORVODOR.HostFramework
    using System;
    using System.Collections.Generic;
    using DORVODOR.NetExceptions;
+   using DORVODOR.ConfigService;
 
    /// <summary>
    /// Sets one key to one value, either from the constructor or from a dispatch config holding

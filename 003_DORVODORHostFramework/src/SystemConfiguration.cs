@@ -4,12 +4,12 @@ namespace DORVODOR.HostFramework
     using System.Collections.Generic;
     using System.Linq;
     using Configuration;
-    using ULogViewer;
     using DORVODOR.ConfigService;
     using DORVODOR.CoreLib;
     using DORVODOR.NetExceptions;
     using DORVODOR.Remoting;
     using System.Windows.Forms;
+    using Utility;
 
     public class SystemConfiguration : IEventHandler
     {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using DORVODOR.CompressedStorage;
+using Utility;
 
 namespace DORVODOR.HostFramework
 {
@@ -226,9 +227,9 @@ namespace DORVODOR.HostFramework
             //get the list of directories in the cache directory, and strip them down so that
             //only the names remain
             IEnumerable<string> directories = Directory.GetDirectories(CacheDirectory);
-            // Keeps only the last backslash-separated segment of each path, so the names can be
+            // Keeps only the last slash-separated segment of each path, so the names can be
             // matched against template_name.
-            directories = directories.Select(x => x.Split('\\').Last());
+            directories = directories.Select(x => x.Split('/').Last());
 
             // Starts as true and is cleared only when the cache is missing or older than the
             // package.

@@ -206,8 +206,8 @@ namespace DORVODOR.HostFramework
                 //load the experiments
                 foreach (string directory in directories)
                 {
-                    // Takes the last backslash-separated segment, which is the folder name.
-                    string[] segments = directory.Split('\\');
+                    // Takes the last slash-separated segment, which is the folder name.
+                    string[] segments = directory.Split('/');
 
                     //make sure that we are not loading the system configuration
                     //directory stored under the test plan directory

@@ -1,6 +1,6 @@
 using System.IO;
+using DORVODOR.ConfigService;
 
-using Configuration;
 
 namespace DORVODOR.HostFramework
 {

@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using DORVODOR.NetExceptions;
 using DORVODOR.CoreLib;
 using DORVODOR.Remoting;
+using DORVODOR.ConfigService;
 
 namespace DORVODOR.HostFramework
 {

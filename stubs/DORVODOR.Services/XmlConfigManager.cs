@@ -1,6 +1,8 @@
 // Stand-in for the suite's XML config manager: the root element is the config, its attributes
 // are the keys and values, its child elements the sub-configs.
+using System;
 using System.IO;
+using System.Xml;
 using System.Xml.Linq;
 using DORVODOR.ConfigService;
 using DORVODOR.NetExceptions;
@@ -20,7 +22,16 @@ namespace DORVODOR.Configuration
         {
             if (!File.Exists(_rootPath))
                 throw new DORVODORConfigurationManagerConfigNotFoundException(string.Format("Config file {0} not found.", _rootPath));
-            return Read(XDocument.Load(_rootPath).Root).GetSubConfig(path);
+            XDocument document;
+            try
+            {
+                document = XDocument.Load(_rootPath);
+            }
+            catch (XmlException e)
+            {
+                throw new ArgumentException(string.Format("Config file {0} is not a valid config.", _rootPath), e);
+            }
+            return Read(document.Root).GetSubConfig(path);
         }
 
         public string GetSingleSetting(string path, string key)
