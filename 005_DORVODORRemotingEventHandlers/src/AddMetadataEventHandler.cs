@@ -1,5 +1,7 @@
 using System.Linq;
 using DORVODOR;
+using DORVODOR.CoreLib;
+using DORVODOR.ResultsService;
 
 
 namespace DORVODOR.Remoting.EventHandlers

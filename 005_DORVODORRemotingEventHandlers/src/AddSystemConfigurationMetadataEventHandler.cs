@@ -4,6 +4,8 @@ using System.Linq;
 using DORVODOR.NetExceptions;
 
 using DORVODOR.ResultsService;
+using DORVODOR.ConfigService;
+using DORVODOR.CoreLib;
 
 namespace DORVODOR.Remoting.EventHandlers
 {

@@ -16,6 +16,7 @@ using DORVODOR.Remoting;
 
 using DORVODOR.CoreLib;
 using DORVODOR.NetExceptions;
+using DORVODOR.ConfigService;
 
 
 namespace DORVODOR.Remoting.EventHandlers

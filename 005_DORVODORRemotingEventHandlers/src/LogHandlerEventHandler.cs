@@ -1,5 +1,6 @@
 using System.Linq;
 using DORVODOR;
+using DORVODOR.CoreLib;
 
 
 namespace DORVODOR.Remoting.EventHandlers

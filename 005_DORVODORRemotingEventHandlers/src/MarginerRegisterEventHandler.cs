@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DORVODOR;
 using DORVODOR.NetExceptions;
+using DORVODOR.CoreLib;
 
 namespace DORVODOR.Remoting.EventHandlers
 {

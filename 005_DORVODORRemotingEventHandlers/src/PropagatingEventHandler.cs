@@ -2,6 +2,7 @@ using System.Linq;
 using System.Runtime.Remoting;
 
 using DORVODOR;
+using DORVODOR.CoreLib;
 
 namespace DORVODOR.Remoting.EventHandlers
 {

@@ -5,6 +5,8 @@ using System.Linq;
 using DORVODOR.ResultsService;
 using DORVODOR.HostFramework;
 using DORVODOR;
+using DORVODOR.ConfigService;
+using DORVODOR.CoreLib;
 
 namespace DORVODOR.Remoting.EventHandlers
 {

@@ -1,3 +1,5 @@
+using DORVODOR.CoreLib;
+
 namespace DORVODOR.Remoting.EventHandlers
 {
     public class ShowProgressWindowEventHandler : IEventHandler

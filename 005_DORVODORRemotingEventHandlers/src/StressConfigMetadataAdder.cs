@@ -5,6 +5,7 @@ using System.Linq;
 
 using DORVODOR;
 using DORVODOR.ResultsService;
+using DORVODOR.ConfigService;
 
 
 namespace DORVODOR.Remoting.EventHandlers

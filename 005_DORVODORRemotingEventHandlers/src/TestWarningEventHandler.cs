@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DORVODOR.CoreLib;
 
 
 namespace DORVODOR.Remoting.EventHandlers
