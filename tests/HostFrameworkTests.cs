@@ -233,6 +233,15 @@ namespace DORVODOR.Tests
         }
 
         [Fact]
+        public void WithoutAPython2AnExperimentIsRefusedOnA64BitOS()
+        {
+            Experiment experiment = ExperimentLoader.CreateExperimentFromStress(Package("", false), "exp", Installation.NewFolder());
+
+            Assert.True(Environment.Is64BitOperatingSystem);
+            Assert.Throws<HostFrameworkException>(() => experiment.Run(null, null));
+        }
+
+        [Fact]
         public void TheProgressWindowShowsWhatTheEventsSay()
         {
             HostForm form = null;
