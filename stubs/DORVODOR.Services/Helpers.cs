@@ -73,7 +73,6 @@ namespace DORVODOR.CoreLib
     {
         public bool Exists { get; set; }
         public PythonBitness Bitness { get; set; }
-        public string InstallPath { get; set; }
     }
 
     /// <summary>
@@ -108,7 +107,7 @@ namespace DORVODOR.CoreLib
                 {
                     string folder = installPath == null ? null : installPath.GetValue("") as string;
                     if (folder != null && Directory.Exists(folder))
-                        return new PythonInformation { Exists = true, Bitness = bitness, InstallPath = folder };
+                        return new PythonInformation { Exists = true, Bitness = bitness };
                 }
             }
             return new PythonInformation { Exists = false, Bitness = PythonBitness.python64 };

@@ -124,13 +124,6 @@ namespace DORVODOR.ResultsService
                 stream.SetMetadata(key, value);
         }
 
-        public string GetMetadata(string key)
-        {
-            if (!_metadata.ContainsKey(key))
-                throw new DORVODORResultWriterMetadataKeyNotFoundException(string.Format("Metadata key {0} not found.", key));
-            return _metadata[key];
-        }
-
         public void LockMetadata(string key)
         {
             if (!_locked.Contains(key))
