@@ -238,6 +238,7 @@ namespace DORVODOR.Tests
             Experiment experiment = ExperimentLoader.CreateExperimentFromStress(Package("", false), "exp", Installation.NewFolder());
 
             Assert.True(Environment.Is64BitOperatingSystem);
+            Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Wow6432Node\Python\PythonCore\2.7", false);
             Assert.Throws<HostFrameworkException>(() => experiment.Run(null, null));
         }
 
