@@ -72,7 +72,9 @@ namespace DORVODOR.Tests
             writer.Commit();
 
             Assert.Empty(old.Data);
-            Assert.Single(((ResultData)swapped.Data.Single()).Rows);
+            string csv = Path.Combine(Installation.NewFolder(), "data.csv");
+            swapped.Data.Single().Export("dorvodor", csv);
+            Assert.Equal(new[] { "value", "1" }, File.ReadAllLines(csv));
         }
 
         [Fact]

@@ -19,11 +19,6 @@ namespace DORVODOR.CoreData
         private readonly List<KeyValuePair<string, string>> _metadata = new List<KeyValuePair<string, string>>();
         private readonly List<IResultRow> _rows = new List<IResultRow>();
 
-        public List<IResultRow> Rows
-        {
-            get { return _rows; }
-        }
-
         public void AddColumn(string name)
         {
             if (!_columns.Contains(name))
