@@ -50,6 +50,34 @@ namespace DORVODOR.Tests
             Attached.Add(ui);
             Controls.Add(ui);
         }
+
+        public Thread UIThread { get; private set; }
+
+        /// <summary>
+        /// A host form shown by its own message loop on an STA thread.
+        /// </summary>
+        public static HostForm Start()
+        {
+            HostForm form = null;
+            ManualResetEvent shown = new ManualResetEvent(false);
+            Thread ui = new Thread(() =>
+            {
+                form = new HostForm();
+                form.Shown += (sender, args) => shown.Set();
+                Application.Run(form);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(shown.WaitOne(20000));
+            form.UIThread = ui;
+            return form;
+        }
+
+        public void Stop()
+        {
+            Invoke(new MethodInvoker(Close));
+            UIThread.Join();
+        }
     }
 
     public class HostFrameworkTests
@@ -245,17 +273,7 @@ namespace DORVODOR.Tests
         [Fact]
         public void TheProgressWindowShowsWhatTheEventsSay()
         {
-            HostForm form = null;
-            ManualResetEvent shown = new ManualResetEvent(false);
-            Thread ui = new Thread(() =>
-            {
-                form = new HostForm();
-                form.Shown += (sender, args) => shown.Set();
-                Application.Run(form);
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(shown.WaitOne(20000));
+            HostForm form = HostForm.Start();
             Action<string, object[]> raise = (name, args) => form.Invoke(new MethodInvoker(() => Events().Raise(name, new InteropEnumerable(args))));
             Func<Control, string, Control> control = (window, name) => window.Controls[name];
             try
@@ -284,8 +302,7 @@ namespace DORVODOR.Tests
             }
             finally
             {
-                form.Invoke(new MethodInvoker(form.Close));
-                ui.Join();
+                form.Stop();
             }
         }
     }

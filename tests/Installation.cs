@@ -22,15 +22,22 @@ namespace DORVODOR.Tests
   <DORVODORGlobals AssemblyPath=""{0}"" HostHandshakeServer=""localhost"" HostHandshakePort=""47810"" HookFactoryTcpPort=""47811"" />
   <DORVODORLoaders dotnet=""DORVODOR.DotNetDispatcherFactory"" />
   <LoaderDefinitions />
+  <EventHandlers><init><Attach type=""dotnet"" assembly=""DORVODOR.Remoting.EventHandlers.dll"" class=""DORVODOR.Remoting.EventHandlers.DORVODORInitEventHandler""><Parameters /></Attach></init></EventHandlers>
   <HostAutomation>
     <TestPlans directory=""./plans"" />
     <SystemConfigurationTemplates directory=""./templates"" />
   </HostAutomation>
 </Settings>", Bin));
             Environment.SetEnvironmentVariable("DORVODOR_CONFIG", settings);
+            Environment.SetEnvironmentVariable("MONO_PATH", Bin);
             Directory.CreateDirectory(Path.Combine(Root, "plans"));
             Directory.CreateDirectory(Path.Combine(Root, "templates"));
         }
+
+        /// <summary>
+        /// The folder of the built example programs.
+        /// </summary>
+        public static readonly string Build = Path.GetFullPath(Path.Combine(Bin, "..", "..", "build"));
 
         public static string Plans
         {

@@ -112,6 +112,7 @@ namespace DORVODOR.HostFramework
             factories.Register("rem_config", new RemoteConfigManagerFactory(ex.RemoteCfgMgr));
             factories.Register("rem_testerror", new RemoteTestErrorManagerFactory(ex, parentWin));
             factories.Register("rem_eventpropagate", new RemoteEventPropagatorFactory(parentWin, control));
+            factories.Register("rem_loghandler", new RemoteLogHandlerFactory());
 
             if (ex.ProgressWindowFactory != null)
             {

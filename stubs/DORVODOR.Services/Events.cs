@@ -1,6 +1,6 @@
 // Stand-in for the suite's "event" service: handlers by event name, registered in code or
 // configured under EventHandlers/<event> in the settings (loaded through the loader on the
-// event's first raise).
+// event's first raise). The handler registered last is called first.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -78,7 +78,7 @@ namespace DORVODOR.EventService
             LoadConfiguredHandlers(eventName);
             List<IEventHandler> handlers;
             lock (_handlers)
-                handlers = _handlers.Where(h => h.Value.Key == eventName).Select(h => h.Value.Value).ToList();
+                handlers = _handlers.Where(h => h.Value.Key == eventName).Select(h => h.Value.Value).Reverse().ToList();
             foreach (IEventHandler handler in handlers)
             {
                 args.Reset();
