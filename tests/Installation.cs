@@ -22,6 +22,10 @@ namespace DORVODOR.Tests
   <DORVODORGlobals AssemblyPath=""{0}"" HostHandshakeServer=""localhost"" HostHandshakePort=""47810"" HookFactoryTcpPort=""47811"" />
   <DORVODORLoaders dotnet=""DORVODOR.DotNetDispatcherFactory"" />
   <LoaderDefinitions />
+  <Summarizers>
+    <Mean type=""dotnet"" assembly=""Executive.exe"" class=""DORVODOR.Examples.MeanSummarizer""><Parameters column=""Value"" by=""Voltage"" /></Mean>
+    <Broken type=""dotnet"" assembly=""Executive.exe"" class=""DORVODOR.Examples.MeanSummarizer""><Parameters column=""Missing"" by=""Voltage"" /></Broken>
+  </Summarizers>
   <EventHandlers><init><Attach type=""dotnet"" assembly=""DORVODOR.Remoting.EventHandlers.dll"" class=""DORVODOR.Remoting.EventHandlers.DORVODORInitEventHandler""><Parameters /></Attach></init></EventHandlers>
   <HostAutomation>
     <TestPlans directory=""./plans"" />

@@ -124,53 +124,8 @@ namespace DORVODOR.Tests
         }
     }
 
-    public class StressProcessTests : IDisposable
+    public class StressProcessTests : RunningExecutive
     {
-        private readonly HostForm _form;
-        private readonly List<long> _cookies = new List<long>();
-        private readonly List<string> _events = new List<string>();
-
-        public StressProcessTests()
-        {
-            Assert.NotNull(Installation.Root);
-            Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Python\PythonCore\2.7\InstallPath", "",
-                Path.Combine(Installation.Build, "..", "stubs", "Python27"));
-            HostFramework.HostFramework.Instance.Init("Test executive", "1.0");
-            _form = HostForm.Start();
-        }
-
-        public void Dispose()
-        {
-            foreach (long cookie in _cookies)
-                Events().RemoveHandler(cookie);
-            _form.Stop();
-            Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Wow6432Node\Python\PythonCore\2.7", false);
-        }
-
-        private static IEventService Events()
-        {
-            return (IEventService)new ServiceFactoryClass().GetService("event");
-        }
-
-        private RecordingHandler Record(string eventName, Thread expected)
-        {
-            RecordingHandler handler = new RecordingHandler(eventName, expected);
-            _cookies.Add(Events().RegisterHandler(eventName, handler));
-            return handler;
-        }
-
-        private static Experiment StressExperiment()
-        {
-            return ExperimentLoader.CreateExperimentFromStress(Path.Combine(Installation.Build, "StressProgram.zip"), "Example", Installation.NewFolder());
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            for (int n = 0; n < 200 && !condition(); n++)
-                Thread.Sleep(50);
-            Assert.True(condition());
-        }
-
         [Fact]
         public void TheExecutivesMetadataAndSessionsFollowTheirRules()
         {

@@ -147,6 +147,7 @@ namespace DORVODOR.HostFramework
         /// </summary>
         private void RunAllExperimentsDone()
         {
+            bool passStarted = false;
             try
             {
                 // Each true result from GetNext starts another full pass over all the experiments;
@@ -155,6 +156,7 @@ namespace DORVODOR.HostFramework
                 {
                     _OuterloopStreams.UpdateOuterColumns();
                     RunAllExperiments();
+                    passStarted = true;
                 }
                 else
                 {
@@ -183,13 +185,17 @@ namespace DORVODOR.HostFramework
             }
             finally
             {
-                // Cleanup runs again here, after the else branch already ran it. Calling Finish
-                // twice on the marginer must therefore be harmless.
-                RunAllExperimentsCleanup();
+                // Cleanup runs again here, after the else branch already ran it, but not while a
+                // pass just started is running. Calling Finish twice on the marginer must
+                // therefore be harmless.
+                if (!passStarted)
+                {
+                    RunAllExperimentsCleanup();
 
-                //raise this event
-                if (OnFinishTestPlan != null)
-                    OnFinishTestPlan();
+                    //raise this event
+                    if (OnFinishTestPlan != null)
+                        OnFinishTestPlan();
+                }
             }
         }
 

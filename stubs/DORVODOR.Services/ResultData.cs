@@ -41,6 +41,11 @@ namespace DORVODOR.CoreData
             _rows.Add(row);
         }
 
+        public IEnumerable<IResultRow> Rows
+        {
+            get { return _rows; }
+        }
+
         /// <summary>
         /// Rows are kept in memory either way.
         /// </summary>
