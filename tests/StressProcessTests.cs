@@ -194,6 +194,7 @@ namespace DORVODOR.Tests
             }
 
             WaitFor(() => { lock (output) return output.Contains("Done"); });
+            WaitFor(() => handlers[3].Seen.Count == 1);
             Assert.Equal(new[] { "Running 3 iterations", "Iteration 1 done", "Iteration 2 done", "Iteration 3 done", "Done" }, output);
             Assert.Equal("test_error Example error", handlers[0].Seen.Single());
             Assert.Equal("test_warning Example warning", handlers[1].Seen.Single());
