@@ -16,12 +16,12 @@ namespace DORVODOR.Tests
     {
         protected readonly HostForm _form;
         protected readonly List<long> _cookies = new List<long>();
+        protected static readonly string Python27 = Path.Combine(Installation.Build, "..", "stubs", "Python27");
 
         protected RunningExecutive()
         {
             Assert.NotNull(Installation.Root);
-            Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Python\PythonCore\2.7\InstallPath", "",
-                Path.Combine(Installation.Build, "..", "stubs", "Python27"));
+            Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Python\PythonCore\2.7\InstallPath", "", Python27);
             HostFramework.HostFramework.Instance.Init("Test executive", "1.0");
             _form = HostForm.Start();
         }

@@ -256,6 +256,34 @@ namespace DORVODOR.Tests
             Assert.Equal(new List<string> { "1.2,1,1", "1.2,2,4", "1.2,3,9" }, gui.Rows);
         }
 
+        [Fact]
+        public void WithOnlyA64BitPython2The64BitProgramIsStarted()
+        {
+            string package = Installation.NewFolder();
+            foreach (string file in Directory.GetFiles(Path.Combine(Installation.Build, "StressProgram")))
+                File.Copy(file, Path.Combine(package, Path.GetFileName(file)));
+            File.Copy(Path.Combine(package, "test.exe"), Path.Combine(package, "test64.exe"));
+            string zip = Path.Combine(Installation.NewFolder(), "StressProgram64.zip");
+            System.IO.Compression.ZipFile.CreateFromDirectory(package, zip);
+            Experiment experiment = ExperimentLoader.CreateExperimentFromStress(zip, "Example64", Installation.NewFolder());
+            List<string> output = new List<string>();
+
+            Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Wow6432Node\Python\PythonCore\2.7", false);
+            Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Python\PythonCore\2.7\InstallPath", "", Python27);
+            try
+            {
+                StressControl control = HostFramework.HostFramework.Instance.StartStressTest(experiment, _form, line => { lock (output) output.Add(line); });
+                Assert.True(control.StressProcess.WaitForExit(30000));
+                Assert.Equal(experiment.Exp64FilePath, control.StressProcess.StartInfo.FileName);
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Python\PythonCore\2.7", false);
+                Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Python\PythonCore\2.7\InstallPath", "", Python27);
+            }
+            WaitFor(() => { lock (output) return output.Contains("Done"); });
+        }
+
         private delegate void PassAConfig(IConfig values);
 
         [Fact]

@@ -203,7 +203,7 @@ namespace DORVODOR.HostFramework
                 specificExpFile = ex.ExpFilePath;
             }
 
-            control.StressProcess = _handshakeServer.StartStressTest(ex.ExpFilePath, factories, parentWin, captureLog, control);
+            control.StressProcess = _handshakeServer.StartStressTest(specificExpFile, factories, parentWin, captureLog, control);
 
             return control;
         }
