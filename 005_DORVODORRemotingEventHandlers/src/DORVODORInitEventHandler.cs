@@ -102,7 +102,7 @@ namespace DORVODOR.Remoting.EventHandlers
         {
             if (Debugger.IsAttached)
             {
-                Environment.Exit(0);
+                Debugger.Break();
             }
         }
 
@@ -513,12 +513,9 @@ namespace DORVODOR.Remoting.EventHandlers
             //kind of a magic trick to provide a unique name.
             string name = Guid.NewGuid().ToString();
             channelProperties["name"] = name;
-            //By default Remoting allows FULL deserialization.  This will generally prevent
-            //MarshalByRefObject type of security issues, however we still need to integrate
-            //this into our security model.
-
-            // HAF uses loads of delegates with select args... so FULL it will be for now...
-            channelProperties["typeFilterLevel"] = TypeFilterLevel.Full;
+            //Low deserialization keeps a peer on this channel from sending arbitrary objects;
+            //the calls that reach this process carry plain arguments.
+            channelProperties["typeFilterLevel"] = TypeFilterLevel.Low;
 
             channelProperties["exclusiveAddressUse"] = false;
             

@@ -44,14 +44,14 @@ namespace DORVODOR.Remoting.EventHandlers
                 }
                 //[6.0] First type of RS we expect to see is a RemoteResultStream that will get propagated over
                 //      via the remote object framework.  Also note that this event is fired once per run.
-                else if (objects[0] is RemoteOuterloopStream)
+                else if (objects.Count() > 0 && objects[0] is RemoteOuterloopStream)
                 {
                     _receivedOuterloopStream = true;
                     _OuterloopStream = (RemoteOuterloopStream)objects[0];
                     HandleRemoteOuterloopStream(resultWriter);
                 }
                 //from the gui stresserver we expect to attach a results stream that isn't remote
-                else if (objects[0] is IResultStream)
+                else if (objects.Count() > 0 && objects[0] is IResultStream)
                 {
                     _receivedGuiStream = true;
                     _guiStream = (IResultStream)objects[0];
