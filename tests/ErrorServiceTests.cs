@@ -55,6 +55,7 @@ namespace DORVODOR.Tests
             int noFactory = service.CreateException("DORVODORNoSuchDispatcherFactoryError").hresult();
 
             Assert.Equal(1, service.IsEquivalent(loaderError, "DORVODORLoaderServiceError"));
+            Assert.Equal(1, service.IsEquivalent(loaderError, "DORVODOR.NetExceptions.DORVODORLoaderServiceError"));
             Assert.Equal(1, service.IsEquivalent(noFactory, "DORVODORException"));
             Assert.Equal(1, service.IsEquivalent(loaderError, "DORVODORDispatcherFactoryError"));
             Assert.Equal(0, service.IsEquivalent(noFactory, "DORVODORDispatcherFactoryError"));

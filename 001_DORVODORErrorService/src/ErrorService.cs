@@ -93,9 +93,9 @@ namespace DORVODOR.ErrorService
             if (clientSideType == null || serviceSideType == null)
                 return 0;
 
-            // Types are related in either direction, but siblings that only share a base type are
-            // not.
-            if (clientSideType.IsSubclassOf(serviceSideType))
+            // The same type, or types related in either direction, count, but siblings that only
+            // share a base type do not.
+            if (clientSideType == serviceSideType || clientSideType.IsSubclassOf(serviceSideType))
                 return 1;
             if (serviceSideType.IsSubclassOf(clientSideType))
                 return 1;
