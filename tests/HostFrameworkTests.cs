@@ -147,6 +147,9 @@ namespace DORVODOR.Tests
             copy.AppendExperimentToPlan(ExperimentLoader.CopyExperiment(copy.GetPlanDirectory(), "exp1", "exp2"));
             Assert.Equal(new[] { "exp1", "exp2" }, copy.Experiments.Select(e => e.Name));
             Assert.Equal(2, changes);
+
+            copy.LoadTestPlan(copy.Name);
+            Assert.Equal(new[] { "exp1", "exp2" }, copy.Experiments.Select(e => e.Name).OrderBy(n => n));
         }
 
         [Fact]
@@ -217,20 +220,39 @@ namespace DORVODOR.Tests
 
             string cache = Path.Combine(SystemConfigurationTemplates.CacheDirectory, "t1");
             File.WriteAllText(Path.Combine(cache, "marker"), "");
-            Directory.SetLastAccessTimeUtc(cache, DateTime.UtcNow.AddDays(1));
+            Directory.SetLastWriteTimeUtc(cache, DateTime.UtcNow.AddDays(1));
             string fromCache = Installation.NewFolder();
             SystemConfigurationTemplates.ExtractConfigurationToFolder("t1", fromCache);
             Assert.True(File.Exists(Path.Combine(fromCache, "systemconfiguration", "marker")));
 
-            Directory.SetLastAccessTimeUtc(cache, DateTime.UtcNow.AddDays(-1));
+            Directory.SetLastWriteTimeUtc(cache, DateTime.UtcNow.AddDays(-1));
             string fromPackage = Installation.NewFolder();
             SystemConfigurationTemplates.ExtractConfigurationToFolder("t1", fromPackage);
             Assert.False(File.Exists(Path.Combine(fromPackage, "systemconfiguration", "marker")));
 
             File.WriteAllText(Path.Combine(cache, "systemconfiguration.xml"), "not a config");
-            Directory.SetLastAccessTimeUtc(cache, DateTime.UtcNow.AddDays(1));
+            Directory.SetLastWriteTimeUtc(cache, DateTime.UtcNow.AddDays(1));
             SystemConfiguration recovered = SystemConfigurationTemplates.ExtractConfigurationToFolder("t1", Installation.NewFolder());
             Assert.Equal("1", recovered.Config.GetSubConfig("Metadata").GetValue("Station"));
+
+            string package = Path.Combine(Installation.Templates, "t1.syc");
+            File.Delete(package);
+            Installation.Zip(package, new Dictionary<string, string> { { "systemconfiguration.xml", @"<Config><Metadata Station=""2"" /></Config>" } });
+            File.SetLastWriteTimeUtc(package, DateTime.UtcNow.AddDays(1));
+            Directory.SetLastAccessTimeUtc(cache, DateTime.UtcNow.AddDays(2));
+            SystemConfiguration replaced = SystemConfigurationTemplates.ExtractConfigurationToFolder("t1", Installation.NewFolder());
+            Assert.Equal("2", replaced.Config.GetSubConfig("Metadata").GetValue("Station"));
+        }
+
+        [Fact]
+        public void DisposingOneResultsStreamFactoryLeavesAnotherExperimentsStreams()
+        {
+            RemoteResultsStreamFactory first = new RemoteResultsStreamFactory(new Experiment(), new StressControl()) { OnCreate = () => null };
+            RemoteResultsStreamFactory second = new RemoteResultsStreamFactory(new Experiment(), new StressControl()) { OnCreate = () => null };
+
+            first.Dispose();
+            Remotable stream = second.CreateObject(new object[0]);
+            stream.Dispose();
         }
 
         [Fact]

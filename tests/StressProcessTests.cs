@@ -199,7 +199,7 @@ namespace DORVODOR.Tests
             Assert.Equal("test_error Example error", handlers[0].Seen.Single());
             Assert.Equal("test_warning Example warning", handlers[1].Seen.Single());
             Assert.Equal("test_public_log Example public entry (off the form's thread)", handlers[2].Seen.Single());
-            Assert.Equal("pass_fail_status True", handlers[3].Seen.Single());
+            Assert.Equal("pass_fail_status True,DORVODOR.Remoting.StressControl", handlers[3].Seen.Single());
 
             ProgressWindow window = (ProgressWindow)_form.Attached.Single();
             Assert.Equal(100, ((ProgressBar)window.Controls["ProgressBar"]).Value);
@@ -254,6 +254,31 @@ namespace DORVODOR.Tests
             ResultsGUI gui = guis.Made.Single();
             Assert.Equal(new List<string> { "Voltage", "Iteration", "Value" }, gui.Columns);
             Assert.Equal(new List<string> { "1.2,1,1", "1.2,2,4", "1.2,3,9" }, gui.Rows);
+        }
+
+        /// <summary>
+        /// An experiment whose stress program has ended, and raised Exited, before Run goes on.
+        /// </summary>
+        private class EndedBeforeRunGoesOn : Experiment
+        {
+            private readonly Experiment _started = StressExperiment();
+
+            protected override StressControl StartStressTest(Form parentWin, HandleRedirectedData captureLog)
+            {
+                StressControl control = HostFramework.HostFramework.Instance.StartStressTest(_started, parentWin, captureLog);
+                control.StressProcess.WaitForExit();
+                return control;
+            }
+        }
+
+        [Fact]
+        public void ARunWhoseProgramHasAlreadyEndedStillCallsBack()
+        {
+            ManualResetEvent done = new ManualResetEvent(false);
+
+            new EndedBeforeRunGoesOn().Run(_form, null, new List<Experiment>().GetEnumerator(), e => done.Set());
+
+            Assert.True(done.WaitOne(30000));
         }
 
         [Fact]

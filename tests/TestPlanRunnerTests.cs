@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using DORVODOR.ConfigService;
+using DORVODOR.CoreLib;
 using DORVODOR.HostFramework;
 using DORVODOR.NetExceptions;
 using Xunit;
@@ -20,6 +21,19 @@ namespace DORVODOR.Tests
         {
             return null;
         }
+    }
+
+    /// <summary>
+    /// A marginer that gives no pass.
+    /// </summary>
+    public class NoPassMarginer : IMarginer, IDispatcher
+    {
+        public object DispatchFromConfig(IConfig cfg, string expected_interface) { return this; }
+        public bool GetNext() { return false; }
+        public void Finish() { }
+        public string GetValue(string parameter) { return ""; }
+        public IInteropEnumerable GetColumns() { return new InteropEnumerable(new string[0]); }
+        public IInteropEnumerable GetMetadataKeys() { return new InteropEnumerable(new string[0]); }
     }
 
     public class TestPlanRunnerTests : RunningExecutive
@@ -86,10 +100,15 @@ namespace DORVODOR.Tests
             TestPlanRunner missingExport = Runner(Plan(string.Format(ListMarginer, "ListMarginer"), "", Path.Combine(Installation.Root, "missing"), "Example"));
             Exception error = Assert.ThrowsAny<Exception>(() => missingExport.RunTestPlan());
             Assert.Contains("does not exists", error.Message);
+            Assert.Contains("does not exists", Assert.ThrowsAny<Exception>(() => missingExport.RunTestPlan()).Message);
 
             TestPlanRunner unknownMarginer = Runner(Plan(string.Format(ListMarginer, "NoSuchMarginer"), "", Installation.NewFolder(), "Example"));
             error = Assert.Throws<DORVODORException>(() => unknownMarginer.RunTestPlan());
             Assert.Contains("while loading the marginer Voltage", error.Message);
+
+            TestPlanRunner noPass = Runner(Plan(@"<Marginer type=""dotnet"" assembly=""DORVODOR.Tests.dll"" class=""DORVODOR.Tests.NoPassMarginer""><Parameters><Marginer marginer=""none"" /></Parameters></Marginer>", "", Installation.NewFolder(), "Example"));
+            noPass.RunTestPlan();
+            noPass.RunTestPlan();
             Assert.Empty(_runnerEvents);
         }
 

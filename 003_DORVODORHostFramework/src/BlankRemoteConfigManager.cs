@@ -38,7 +38,7 @@ namespace DORVODOR.HostFramework
 
         public string GetSingleSetting(string path, string key)
         {
-            return _config.GetSubConfig(path).GetValue(key);
+            return GetConfig(path).GetValue(key);
         }
 
         public void SaveConfig(string path, IConfig pcfg)

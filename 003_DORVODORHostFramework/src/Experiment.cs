@@ -7,6 +7,7 @@ namespace DORVODOR.HostFramework
    using System.Windows.Forms;
 
    using System.Reflection;
+   using System.Threading;
 
    // Stress-specific
    using DORVODOR.Remoting;
@@ -76,10 +77,15 @@ namespace DORVODOR.HostFramework
 
          StressControl sc = StartStressTest(parentWin, captureLog);
 
-         // Without EnableRaisingEvents the Exited event is never raised. A process that exits
-         // before the handler is attached may never call RunComplete.
+         // Without EnableRaisingEvents the Exited event is never raised. A process that exited
+         // before the handler was attached has raised it already, so RunComplete is queued here,
+         // once a run either way.
          sc.StressProcess.EnableRaisingEvents = true;
-         sc.StressProcess.Exited += new EventHandler(RunComplete);
+         int completed = 0;
+         EventHandler runComplete = (sender, e) => { if (Interlocked.Exchange(ref completed, 1) == 0) RunComplete(sender, e); };
+         sc.StressProcess.Exited += runComplete;
+         if (sc.StressProcess.HasExited)
+            ThreadPool.QueueUserWorkItem(state => runComplete(sc.StressProcess, EventArgs.Empty));
       }
 
       /// <summary>

@@ -258,7 +258,7 @@ namespace DORVODOR.HostFramework
          result.RemoteCfgMgr = rcm;
          result.FullConfig = rcm.GetFullConfig();
 
-         result.Name = Path.GetFileNameWithoutExtension(experimentDirectory);
+         result.Name = Path.GetFileName(experimentDirectory);
 
          return result;
       }

@@ -244,11 +244,13 @@ namespace DORVODOR.HostFramework
             {
                 _handshakeServer.RemoveMetadata(key);
             }
+            metadataKeys.Clear();
         }
 
         public void RemoveMetadata(string key)
         {
             _handshakeServer.RemoveMetadata(key);
+            metadataKeys.Remove(key);
         }
 
         public string GetMetadata(string key)

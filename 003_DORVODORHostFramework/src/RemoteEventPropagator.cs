@@ -43,13 +43,12 @@ namespace DORVODOR.HostFramework
 
         private void DoRaise(string eventName, IEnumerable<object> args)
         {
-            // A copy of the arguments with the control appended is built, but the original args
-            // are what get raised.
+            // The event is raised with the arguments and the stress control appended.
             List<object> arglist = new List<object>(args);
             arglist.Add(_control);
             if (_EventService != null)
             {
-                _EventService.Raise(eventName, new InteropEnumerable(args));
+                _EventService.Raise(eventName, new InteropEnumerable(arglist));
             }
             else
             {

@@ -40,7 +40,7 @@ namespace DORVODOR.HostFramework
 
         public override void Dispose()
         {
-            OnDispose.Invoke();
+            OnDispose?.Invoke();
             _control = null;
             _metadata = null;
             this.results = new List<IResultsGUI>();

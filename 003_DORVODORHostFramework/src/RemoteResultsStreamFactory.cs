@@ -27,13 +27,13 @@ namespace DORVODOR.HostFramework
             if (!resultStreams.ContainsKey(exp))
             {
                 resultStreams.Add(exp, new List<RemoteResultsStream>());
+            }
 
-                foreach (IHostUIFactory uiFactory in exp.GUIs)
+            foreach (IHostUIFactory uiFactory in exp.GUIs)
+            {
+                if (uiFactory.Type == "results")
                 {
-                    if (uiFactory.Type == "results")
-                    {
-                        resultGUIFactories.Add(uiFactory);
-                    }
+                    resultGUIFactories.Add(uiFactory);
                 }
             }
         }
@@ -82,9 +82,9 @@ namespace DORVODOR.HostFramework
         public void Dispose()
         {
             this._control = null;
+            resultStreams.Remove(this._experiment);
             this._experiment = null;
             this._current_index = 0;
-            resultStreams = new Dictionary<Experiment, List<RemoteResultsStream>>();
             resultGUIFactories = new List<IHostUIFactory>();
         }
     }

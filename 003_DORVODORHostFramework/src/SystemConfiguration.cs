@@ -3,6 +3,7 @@ namespace DORVODOR.HostFramework
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Threading;
     using Configuration;
     using DORVODOR.ConfigService;
     using DORVODOR.CoreLib;
@@ -198,7 +199,13 @@ namespace DORVODOR.HostFramework
 
             StressControl control = HostFramework.Instance.StartStressTest(executableFileName, factories, parentForm, null);
             control.StressProcess.EnableRaisingEvents = true;
-            control.StressProcess.Exited += new EventHandler(AcquireSystemConfigurationValuesAsyncDone);
+            // A program that exited before the handler was attached has raised Exited already, so
+            // the values are then handed on from here, once either way.
+            int received = 0;
+            EventHandler done = (sender, e) => { if (Interlocked.Exchange(ref received, 1) == 0) AcquireSystemConfigurationValuesAsyncDone(sender, e); };
+            control.StressProcess.Exited += done;
+            if (control.StressProcess.HasExited)
+                ThreadPool.QueueUserWorkItem(state => done(control.StressProcess, EventArgs.Empty));
         }
 
         static void AcquireSystemConfigurationValuesAsyncDone(object sender, EventArgs e)

@@ -159,8 +159,9 @@ namespace DORVODOR.HostFramework
                 //bad caching... delete the target stuff and read it off the share
                 Directory.Delete(folderPath, true);
                 // Both copies are removed so UpdateCache sees no cache directory and has to
-                // extract afresh from the package.
-                Directory.Delete(cache_path, true);
+                // extract afresh from the package; the slow path may have left no cache.
+                if (Directory.Exists(cache_path))
+                    Directory.Delete(cache_path, true);
 
                 //recache
                 UpdateCache(templateName);
@@ -180,20 +181,19 @@ namespace DORVODOR.HostFramework
         //checks whether or not the cache directory is up to date
         private static bool CacheIsUpToDate(string template_name)
         {
-            //get the last access time of the packaged file
+            //get the last write time of the packaged file
             string package_file_path = Path.Combine(GetSystemConfigurationTemplatesDirectory(),
                 String.Format("{0}{1}", template_name, PackageExtension));
             string cache_dir = Path.Combine(CacheDirectory, template_name);
             bool is_up_to_date = false;
-            // Freshness is judged by last access times in UTC, not by write times. Reading the
-            // package or the cache can move these times forward.
-            DateTime package_date_time = File.GetLastAccessTimeUtc(package_file_path);
+            // Freshness is judged by last write times in UTC, which reading does not move.
+            DateTime package_date_time = File.GetLastWriteTimeUtc(package_file_path);
 
             //check if the cache directory exists
             if (Directory.Exists(cache_dir))
             {
-                //retrieve the last access time of the cache directory
-                DateTime cache_date_time = Directory.GetLastAccessTimeUtc(cache_dir);
+                //retrieve the last write time of the cache directory
+                DateTime cache_date_time = Directory.GetLastWriteTimeUtc(cache_dir);
 
                 _Logger.QuickLog(
                     String.Format("Compare package time {0} to cache time {1}",
@@ -243,8 +243,8 @@ namespace DORVODOR.HostFramework
             //check whether a directory with the desired template has already been made
             if (directories.Contains(template_name))
             {
-                DateTime package_date_time = File.GetLastAccessTimeUtc(package_file_path);
-                DateTime cache_date_time = Directory.GetLastAccessTimeUtc(cache_dir);
+                DateTime package_date_time = File.GetLastWriteTimeUtc(package_file_path);
+                DateTime cache_date_time = Directory.GetLastWriteTimeUtc(cache_dir);
 
                 _Logger.QuickLog(
                     String.Format("UpdateCache: Compare package time {0} to cache time {1}",

@@ -38,8 +38,7 @@ namespace DORVODOR.HostFramework
             //copy all the files and subdirectories of the source plan into this plan
             RecursiveDirCopy(source_directory, destination);
 
-            // Reloading adds the copied experiments to the list that is already here; nothing
-            // clears _experiments first.
+            // Reloading replaces the experiments with the ones now in this plan's directory.
             LoadTestPlan(_name);
         }
 
@@ -202,6 +201,7 @@ namespace DORVODOR.HostFramework
                 _testPlanConfiguration.Load(test_plan_path);
 
                 string[] directories = System.IO.Directory.GetDirectories(test_plan_path);
+                _experiments.Clear();
 
                 //load the experiments
                 foreach (string directory in directories)

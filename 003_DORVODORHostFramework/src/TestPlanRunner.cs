@@ -87,17 +87,17 @@ namespace DORVODOR.HostFramework
                 throw new DORVODORException("Please contact support: Cannot run a test plan while another is running");
             }
 
-            _testPlanRunning = true;
-
             // The order matters: the metadata is read first, then the marginer is built, and
             // OuterloopStreams needs that marginer. The committer factory has to be in place
-            // before the streams are attached.
+            // before the streams are attached. A run counts as running once all that is done.
             LoadMetadataConfig();
 
             LoadMarginer();
             _OuterloopStreams = new OuterloopStreams(_marginer);
             AttachCommitterFactoryFactory();
             _OuterloopStreams.AttachStreams(_experiments);
+
+            _testPlanRunning = true;
 
             //Reset any remote streams so we don't read one of the old streams when restarting.
             RemoteResultsStreamFactory.ClearStreamCache();
@@ -116,6 +116,10 @@ namespace DORVODOR.HostFramework
 
                     _OuterloopStreams.UpdateOuterColumns();
                     RunAllExperiments();
+                }
+                else
+                {
+                    RunAllExperimentsCleanup();
                 }
             }
             catch(DORVODORException e)
@@ -165,10 +169,15 @@ namespace DORVODOR.HostFramework
                     // The timestamp differs from the one taken for the results folder, so the
                     // config and results folder names can differ by a few seconds.
                     string date_string = DateTime.Now.ToString("yyyyMMdd_HHmmss");
-                    ExportConfigFiles(date_string);
-
-                    //Outerloop has completed finalize the outer loop streams
-                    _OuterloopStreams.FinalizeOuterloopStreams();
+                    try
+                    {
+                        ExportConfigFiles(date_string);
+                    }
+                    finally
+                    {
+                        //Outerloop has completed finalize the outer loop streams
+                        _OuterloopStreams.FinalizeOuterloopStreams();
+                    }
                 }
             }
             catch (DORVODORException e)
