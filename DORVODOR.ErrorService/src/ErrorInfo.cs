@@ -52,9 +52,9 @@ namespace DORVODOR.ErrorService
             return _type;
         }
 
-        public void SetHelpId(int iint)
+        public void SetHelpId(int helpId)
         {
-            _helpId = iint;
+            _helpId = helpId;
         }
 
         public void SetHelpString(string str)

@@ -42,10 +42,10 @@ namespace DORVODOR.ErrorService
                 throw new KeyNotFoundException(
                     $"Could not create exception of type {type} because that type is not defined.");
             }
-            var hresulty = _HRESULTGenerator.GenerateHRESULT();
+            var hresult = _HRESULTGenerator.GenerateHRESULT();
             // The generated value is already in the negative int range, so this conversion does
             // not throw.
-            var code = Convert.ToInt32(hresulty);
+            var code = Convert.ToInt32(hresult);
             ei = new ErrorInfo(code, type);
 
             // Codes are unique for the lifetime of the service, so this never overwrites an

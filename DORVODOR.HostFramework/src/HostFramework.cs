@@ -64,23 +64,23 @@ namespace DORVODOR.HostFramework
 
             IConfig hostconfig = cs.GetConfig("DORVODORGlobals");
 
-            string port1 = hostconfig.GetValue("HostHandshakePort");
-            string port2 = hostconfig.GetValue("HookFactoryTcpPort");
+            string handshakePort = hostconfig.GetValue("HostHandshakePort");
+            string hookFactoryPort = hostconfig.GetValue("HookFactoryTcpPort");
 
             ILoggingService logservice = (ILoggingService)sf.GetService("log");
             _logger = logservice.GetLogger("HostAutomation");
 
-            _handshakeServer = HandshakeServerFactory.GetHandshakeServer(Convert.ToInt32(port1));
+            _handshakeServer = HandshakeServerFactory.GetHandshakeServer(Convert.ToInt32(handshakePort));
 
-            IDictionary h = new Hashtable();
+            IDictionary channelProperties = new Hashtable();
             BinaryClientFormatterSinkProvider clientProvider = new BinaryClientFormatterSinkProvider();
             BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
-            h["name"] = "HookFactoryChannel";
-            h["port"] = Convert.ToInt32(port2);
-            h["exclusiveAddressUse"] = false;
-            h["rejectRemoteRequests"] = true;
+            channelProperties["name"] = "HookFactoryChannel";
+            channelProperties["port"] = Convert.ToInt32(hookFactoryPort);
+            channelProperties["exclusiveAddressUse"] = false;
+            channelProperties["rejectRemoteRequests"] = true;
 
-            TcpChannel channel = new TcpChannel(h, clientProvider, serverProvider);
+            TcpChannel channel = new TcpChannel(channelProperties, clientProvider, serverProvider);
             ChannelServices.RegisterChannel(channel, false);
 
             initialized = true;
@@ -183,11 +183,11 @@ namespace DORVODOR.HostFramework
                     {
                         _logger.Log(String.Format("Experiment {0} is not 64-bit compatible and only Python25 both exists and is x86. If the stress package requires Python26 or 27, it will crash.", ex.Name), LogLevel.Warn, LogType.Normal);
                     }
-                    else if (!has25_x86 && has26_x86 != false && !has27_x86)
+                    else if (!has25_x86 && has26_x86 && !has27_x86)
                     {
                         _logger.Log(String.Format("Experiment {0} is not 64-bit compatible and only Python26 both exists and is x86. If the stress package requires Python25 or 27, it will crash.", ex.Name), LogLevel.Warn, LogType.Normal);
                     }
-                    else if (!has25_x86 && !has26_x86 && has27_x86 != false)
+                    else if (!has25_x86 && !has26_x86 && has27_x86)
                     {
                         _logger.Log(String.Format("Experiment {0} is not 64-bit compatible and only Python27 both exists and is x86. If the stress package requires Python25 or 26, it will crash.", ex.Name), LogLevel.Warn, LogType.Normal);
                     }

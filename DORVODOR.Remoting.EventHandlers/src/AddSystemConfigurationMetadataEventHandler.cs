@@ -32,15 +32,15 @@ namespace DORVODOR.Remoting.EventHandlers
         {
             if (args != null)
             {
-                Object[] ienmArgs = args.Cast<object>().ToArray();
+                Object[] argsArray = args.Cast<object>().ToArray();
                 int resultArgIndex = 0;
-                if (ienmArgs.Count() > 1)
+                if (argsArray.Count() > 1)
                 {
                     resultArgIndex++;
                 }
-                ResultWriter rww = ienmArgs[resultArgIndex] as ResultWriter;
+                ResultWriter writer = argsArray[resultArgIndex] as ResultWriter;
 
-                if (rww == null)
+                if (writer == null)
                 {
                     throw new DORVODOREventServiceInvalidArgsException("Event arg could not be cast to IResultWriter.");
                 }
@@ -48,8 +48,8 @@ namespace DORVODOR.Remoting.EventHandlers
                 IConfig metadataConfig = GetMetadataConfig();
                 if (metadataConfig != null)
                 {
-                    IResultWriterModifier ar = new StressConfigMetadataAdder(GetMetadataConfig());
-                    ar.Modify(rww);
+                    IResultWriterModifier metadataAdder = new StressConfigMetadataAdder(GetMetadataConfig());
+                    metadataAdder.Modify(writer);
                 }
 
             }

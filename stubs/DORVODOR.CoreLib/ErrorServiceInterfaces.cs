@@ -23,7 +23,7 @@ namespace DORVODOR
 
     public interface ISSACreateErrorInfo
     {
-        void SetHelpId(int iint);
+        void SetHelpId(int helpId);
         void SetHelpString(string str);
         void SetInnerException(int hresult);
         void SetMessage(string str);
