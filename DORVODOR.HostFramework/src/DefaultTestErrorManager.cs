@@ -64,7 +64,7 @@ namespace DORVODOR.HostFramework
 
             // Handlers registered for "test_error", such as the progress window, receive the
             // message as the only argument.
-            eventService.Raise("test_error", new InteropEnumerable(new string[] { errorMessage }) as IInteropEnumerable);
+            eventService.Raise("test_error", new InteropEnumerable(new string[] { errorMessage }));
         }
 
         public void RaiseWarningEvent(string warningMessage)
@@ -72,7 +72,7 @@ namespace DORVODOR.HostFramework
             IServiceFactory tmpServiceFactory = new ServiceFactoryClass();
             IEventService eventService = (IEventService)(tmpServiceFactory.GetService("event"));
 
-            eventService.Raise("test_warning", new InteropEnumerable(new string[] { warningMessage }) as IInteropEnumerable);
+            eventService.Raise("test_warning", new InteropEnumerable(new string[] { warningMessage }));
         }
 
         public override void Dispose()

@@ -224,7 +224,7 @@ namespace DORVODOR.HostFramework
                 if(__logger == null)
                 {
 
-                    __logger = (((IServiceFactory)(new ServiceFactoryClass())).GetService("log") as ILoggingService).GetLogger("HostAutomationFramework.SystemConfiguration");
+                    __logger = (new ServiceFactoryClass().GetService("log") as ILoggingService).GetLogger("HostAutomationFramework.SystemConfiguration");
                     __logger.DefaultLogLevel = LogLevel.Error;
                     __logger.DefaultLogType = LogType.Debug;
                 }

@@ -65,7 +65,7 @@ namespace DORVODOR.LoaderService
             // ["a","lib"].
             if (_assembly_dir != null)
             {
-                myPaths.AddRange((paths.Cast<string>()));
+                myPaths.AddRange(paths.Cast<string>());
                 if (!myPaths.Contains(_assembly_dir))
                     myPaths.Add(_assembly_dir);
             }

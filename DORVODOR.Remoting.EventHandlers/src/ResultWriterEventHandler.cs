@@ -42,7 +42,7 @@ namespace DORVODOR.Remoting.EventHandlers
                     _receivedOuterloopStream = true;
                     _OuterloopStream = null;
                 }
-                //[6.0] First type of RS we expect to see is a RemoteResultStream that will get propagated over
+                //First type of RS we expect to see is a RemoteResultStream that will get propagated over
                 //      via the remote object framework.  Also note that this event is fired once per run.
                 else if (objects.Count() > 0 && objects[0] is RemoteOuterloopStream)
                 {

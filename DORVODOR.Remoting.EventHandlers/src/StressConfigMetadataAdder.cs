@@ -25,7 +25,7 @@ namespace DORVODOR.Remoting.EventHandlers
             List<string> existingKeys = rw.MetadataKeys().Cast<string>().ToList<string>();
         
             //get the metadata list for the results writter
-            System.Collections.Generic.Dictionary<string, string> metadataValues = this.GetMetadatas();
+            Dictionary<string, string> metadataValues = this.GetMetadatas();
 
 
             foreach (string key in metadataValues.Keys)
