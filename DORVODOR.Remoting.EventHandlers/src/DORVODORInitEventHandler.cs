@@ -180,9 +180,9 @@ namespace DORVODOR.Remoting.EventHandlers
             try
             {
                 System.Reflection.Assembly fm = System.Reflection.Assembly.Load("DORVODOR.FirewallManager, Version=6.0.0.0, Culture=neutral, PublicKeyToken=e3fbf819d3c9f33a");
-                object ignored = fm.CreateInstance("DORVODOR.FirewallManager.WindowsFirewallManager");
+                object firewallManager = fm.CreateInstance("DORVODOR.FirewallManager.WindowsFirewallManager");
 
-                ignored.GetType().InvokeMember("EnsureFirewallExceptionForThisApp", System.Reflection.BindingFlags.InvokeMethod, null, ignored, null);
+                firewallManager.GetType().InvokeMember("EnsureFirewallExceptionForThisApp", System.Reflection.BindingFlags.InvokeMethod, null, firewallManager, null);
 
             }
             catch
